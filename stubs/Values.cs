@@ -142,8 +142,6 @@ namespace UnityEngine
 		public static Color magenta => new Color(1, 0, 1);
 
 		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
-
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	public static class Mathf

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -142,10 +141,9 @@ public class MenuTests
 			cubeB = basics.cubeB = Scenes.Make("CubeB", level, new Vector3(3, 1)).transform;
 		});
 
-		foreach (var offset in new[] { new Vector3(-2, 2), Vector3.zero, new Vector3(-2, 2) })
+		foreach (var (seconds, offset) in new[] { (1f, new Vector3(-2, 2)), (0.25f, new Vector3(-1.5f, 1.5f)), (0.75f, Vector3.zero) })
 		{
-			Engine.Step(0.5f);
-			Engine.Step(0.5f);
+			Engine.Step(seconds);
 			Near(new Vector3(1, 1) + offset, cubeA.position);
 			Near(new Vector3(3, 1) + offset, cubeB.position);
 		}
