@@ -6,6 +6,13 @@ public static class Player
 {
 	public const float Frame = 1f / 60f;
 
+	/// <summary>Builds scenes from Scenes.cs and saves progress in a new, empty data folder.</summary>
+	public static void NewGame()
+	{
+		Engine.SceneBuilder = Scenes.Build;
+		Application.dataPath = System.IO.Directory.CreateTempSubdirectory("transmission-").FullName;
+	}
+
 	public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
 	public static void Wait(float seconds)

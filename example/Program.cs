@@ -8,9 +8,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Player;
 
-Engine.SceneBuilder = Scenes.Build;
 // A fresh data folder, so that every run starts with fresh progress.
-Application.dataPath = Directory.CreateTempSubdirectory("transmission-").FullName;
+NewGame();
 bool quit = false;
 Application.quitting += () => quit = true;
 

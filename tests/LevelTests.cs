@@ -11,20 +11,17 @@ using static Player;
 
 public class LevelTests
 {
-	public LevelTests()
-	{
-		Engine.SceneBuilder = Scenes.Build;
-		Application.dataPath = Directory.CreateTempSubdirectory().FullName;
-	}
+	public LevelTests() => NewGame();
 
 	/// <summary>Opens a scene as MenuManager would; arrange runs once it is built, before it starts.</summary>
 	public static Transform Open(string name, Action<Transform> arrange = null)
 	{
+		bool level = name.StartsWith("Level ");
 		MenuManager.CurrentScene = name;
 		Load(name);
-		arrange?.Invoke(name.StartsWith("Level ") ? SceneManager.Instance.transform : null);
+		arrange?.Invoke(level ? SceneManager.Instance.transform : null);
 		Engine.Step(Frame);
-		return name.StartsWith("Level ") ? SceneManager.Instance.transform : MenuManager.Instance.transform;
+		return level ? SceneManager.Instance.transform : MenuManager.Instance.transform;
 	}
 
 	internal static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"expected {expected}, got {actual}");

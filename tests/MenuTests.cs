@@ -8,11 +8,7 @@ using static Player;
 
 public class MenuTests
 {
-	public MenuTests()
-	{
-		Engine.SceneBuilder = Scenes.Build;
-		Application.dataPath = Directory.CreateTempSubdirectory().FullName;
-	}
+	public MenuTests() => NewGame();
 
 	static void SaveProgress(params string[] clearedLevels)
 	{
