@@ -69,10 +69,10 @@ public class DragInput : MonoBehaviour {
 			Vector2 maxBounds = _initialPosition + (Vector2) (transform.right * maximumMargin);
 
 			Vector2 newPosition = intersection;
-			// The clamp is applied to each world axis separately, which fits the track when it
-			// lies along an axis.
-			newPosition.x = Mathf.Clamp(newPosition.x, minBounds.x, maxBounds.x);
-			newPosition.y = Mathf.Clamp(newPosition.y, minBounds.y, maxBounds.y);
+			// The clamp is applied to each world axis separately, between the lower and the higher
+			// bound, since the right axis may point toward negative x or y.
+			newPosition.x = Mathf.Clamp(newPosition.x, Mathf.Min(minBounds.x, maxBounds.x), Mathf.Max(minBounds.x, maxBounds.x));
+			newPosition.y = Mathf.Clamp(newPosition.y, Mathf.Min(minBounds.y, maxBounds.y), Mathf.Max(minBounds.y, maxBounds.y));
 
 			transform.position = newPosition;
 		}

@@ -210,13 +210,16 @@ public class LevelTests
 		Assert.Equal("ggj18objectSelected", mirror.audioSource.clip.name);
 	}
 
-	[Fact]
-	public void DragInput_SlidesAlongItsRightAxisWithinItsMargins()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(180)]
+	public void DragInput_SlidesAlongItsRightAxisWithinItsMargins(float angle)
 	{
 		DragInput slider = null;
 		Open("Level 1.2", level =>
 		{
 			var gameObject = Scenes.Make("Slider", level);
+			gameObject.transform.rotation = Quaternion.Euler(0, 0, angle);
 			Scenes.Make("Handle", gameObject.transform, default, (Layer)LayerMask.NameToLayer("Input")).AddComponent<BoxCollider2D>();
 			slider = gameObject.AddComponent<DragInput>();
 		});
