@@ -10,7 +10,7 @@ public static class Player
 	public static void NewGame()
 	{
 		Engine.SceneBuilder = Scenes.Build;
-		Application.dataPath = System.IO.Directory.CreateTempSubdirectory("transmission-").FullName;
+		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory("transmission-").FullName;
 	}
 
 	public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

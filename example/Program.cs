@@ -53,7 +53,7 @@ Console.WriteLine($"2.5 s later: next-level popup {popUp.activeSelf}");
 
 popUp.GetComponent<Button>().onClick.Invoke();
 Wait(0.1f);
-string saveFile = Application.dataPath + "/Transmission.json";
+string saveFile = Application.persistentDataPath + "/Transmission.json";
 var saved = JObject.Parse(File.ReadAllText(saveFile)).Descendants().OfType<JObject>().First(o => (string)o["name"] == "Level 1.1");
 Console.WriteLine($"Next: saved {saveFile}, Level 1.1 cleared: {saved["cleared"]}; now in {Scene}");
 

@@ -382,11 +382,11 @@ public class SceneManager : SingletonManager<SceneManager>
 
 	public static void LoadGameInformation()
 	{
-		// The save file lives in Application.dataPath; with no file a fresh GameInformation is
-		// built.
-		if (File.Exists(Application.dataPath + "/Transmission.json"))
+		// The save file lives in Application.persistentDataPath, which stays writable where the
+		// install folder is not; with no file a fresh GameInformation is built.
+		if (File.Exists(Application.persistentDataPath + "/Transmission.json"))
 		{
-			var reader = File.OpenText(Application.dataPath + "/Transmission.json");
+			var reader = File.OpenText(Application.persistentDataPath + "/Transmission.json");
 
 			var jsonSerializer = JsonSerializer.Create(new JsonSerializerSettings
 			{
@@ -411,7 +411,7 @@ public class SceneManager : SingletonManager<SceneManager>
 
 	public static void SaveGameInformation()
 	{
-		var writer = File.CreateText(Application.dataPath + "/Transmission.json");
+		var writer = File.CreateText(Application.persistentDataPath + "/Transmission.json");
 
 		var jsonSerializer = JsonSerializer.Create(new JsonSerializerSettings
 		{

@@ -327,7 +327,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+		/// <summary>The writable folder for saved data; the stand-in starts it at the program's folder.</summary>
+		public static string persistentDataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
 		public static event Action quitting;
 

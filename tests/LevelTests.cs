@@ -283,7 +283,7 @@ public class LevelTests
 		popUp.Find("Yes").GetComponent<Button>().onClick.Invoke();
 		Wait(0.1f);
 		Assert.Equal(MenuManager.HomeScene, Scene);
-		Assert.True(File.Exists(Application.dataPath + "/Transmission.json"));
+		Assert.True(File.Exists(Application.persistentDataPath + "/Transmission.json"));
 	}
 
 	[Theory]

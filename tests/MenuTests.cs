@@ -91,7 +91,7 @@ public class MenuTests
 	public void Progress_IsSavedAsTransmissionJsonAndLoadedWhenAMenuStarts()
 	{
 		SaveProgress("Level 1.1");
-		Assert.Contains("Level 1.1", File.ReadAllText(Application.dataPath + "/Transmission.json"));
+		Assert.Contains("Level 1.1", File.ReadAllText(Application.persistentDataPath + "/Transmission.json"));
 		SceneManager.GameInformation = GameInformation.CreateGameInformation();
 
 		Open(MenuManager.HomeScene);
@@ -104,7 +104,7 @@ public class MenuTests
 	public void Progress_IsFreshWithoutASaveFile()
 	{
 		SaveProgress("Level 1.1");
-		File.Delete(Application.dataPath + "/Transmission.json");
+		File.Delete(Application.persistentDataPath + "/Transmission.json");
 
 		Open(MenuManager.HomeScene);
 
@@ -123,7 +123,7 @@ public class MenuTests
 		Application.quitting -= onQuit;
 
 		Assert.True(quit);
-		Assert.True(File.Exists(Application.dataPath + "/Transmission.json"));
+		Assert.True(File.Exists(Application.persistentDataPath + "/Transmission.json"));
 	}
 
 	[Fact]
