@@ -82,7 +82,7 @@ public class DragInput : MonoBehaviour {
       audioSource.clip = SceneManager.LoadAudioClip ("ggj18objectSelected");
     }
     public void play(AudioClip clip){
-      // This plays the clip set in Start and ignores the argument.
+      audioSource.clip = clip;
       audioSource.Play ();
     }
 }

@@ -109,6 +109,7 @@ public class MonsterAnimation : MonoBehaviour {
 	}
 	public void play(AudioClip clip)
 	{
+		audioSource.clip = clip;
 		audioSource.Play();
 	}
 	public void playEndBackgroundMusic() {

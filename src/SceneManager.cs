@@ -386,7 +386,7 @@ public class SceneManager : SingletonManager<SceneManager>
 		// install folder is not; with no file a fresh GameInformation is built.
 		if (File.Exists(Application.persistentDataPath + "/Transmission.json"))
 		{
-			var reader = File.OpenText(Application.persistentDataPath + "/Transmission.json");
+			using var reader = File.OpenText(Application.persistentDataPath + "/Transmission.json");
 
 			var jsonSerializer = JsonSerializer.Create(new JsonSerializerSettings
 			{

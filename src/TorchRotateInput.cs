@@ -50,7 +50,7 @@ public class TorchRotateInput : MonoBehaviour {
       float currentRotation = Mathf.Atan2(worldPosition.y - transform.position.y, worldPosition.x - transform.position.x) * Mathf.Rad2Deg;
 
       // The result is an absolute rotation about Z, so the torch snaps to the cursor's direction.
-      transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, currentRotation + rotationOffset);
+      transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, currentRotation + rotationOffset);
     }
   }
     void Start(){
@@ -58,6 +58,7 @@ public class TorchRotateInput : MonoBehaviour {
       audioSource.clip = SceneManager.LoadAudioClip ("ggj18objectSelected");
     }
     public void play(AudioClip clip){
+      audioSource.clip = clip;
       audioSource.Play ();
     }
 }

@@ -207,6 +207,19 @@ namespace UnityEngine
 
 		public Vector3 right => rotation * Vector3.right;
 
+		/// <summary>The rotation as degrees about X, Y and Z, each in [0, 360), in Quaternion.Euler's order.</summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				Quaternion q = rotation;
+				float x = Mathf.Asin(Mathf.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1));
+				float y = Mathf.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
+				float z = Mathf.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
+				return new Vector3((x * Mathf.Rad2Deg + 360) % 360, (y * Mathf.Rad2Deg + 360) % 360, (z * Mathf.Rad2Deg + 360) % 360);
+			}
+		}
+
 		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
