@@ -216,7 +216,9 @@ namespace UnityEngine
 				float x = Mathf.Asin(Mathf.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1));
 				float y = Mathf.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
 				float z = Mathf.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
-				return new Vector3((x * Mathf.Rad2Deg + 360) % 360, (y * Mathf.Rad2Deg + 360) % 360, (z * Mathf.Rad2Deg + 360) % 360);
+				return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+
+				static float Degrees(float radians) => (radians * Mathf.Rad2Deg + 360) % 360;
 			}
 		}
 
