@@ -70,7 +70,7 @@ public sealed class Beam : SceneObject
       new Vector3
       {
         x = 0.8f,
-        y = Vector2.Distance((Vector2) origin, (Vector2) target) / 2.8f,
+        y = Vector2.Distance(origin, target) / 2.8f,
         z = 1,
       };
       transform.position = origin + transform.up * (transform.localScale.y + 3f);
@@ -112,8 +112,7 @@ public sealed class Beam : SceneObject
 
   public static Beam CreateBeam()
   {
-    Beam beam = SceneManager.LoadGameObject<Beam>("Beam");
-    return beam;
+    return SceneManager.LoadGameObject<Beam>("Beam");
   }
 
   public static void DestroyBeam(Beam beam)

@@ -12,7 +12,7 @@ public class NoiseScroll : MonoBehaviour
         // Past a height of 30 the object jumps back to the origin, which also resets x and z.
         if(transform.position.y > 30)
         {
-            transform.position = new Vector2(0, 0);
+            transform.position = Vector2.zero;
         }
     }
 }

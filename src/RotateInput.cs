@@ -44,7 +44,7 @@ public class RotateInput : MonoBehaviour {
 
 		if (Input.GetMouseButton(0) && _manipulating) {
 			Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			float currentRotation = Mathf.Atan2(worldPosition.y - transform.position.y, worldPosition.x - transform.position.x) * 180 / Mathf.PI;
+			float currentRotation = Mathf.Atan2(worldPosition.y - transform.position.y, worldPosition.x - transform.position.x) * Mathf.Rad2Deg;
 			// For example, going from 170 to -170 degrees gives a delta of -340. Rotating by -340
 			// degrees ends up in the same place as +20.
 			float delta = currentRotation - _manipulatingPreviousRotation;

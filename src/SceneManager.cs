@@ -400,8 +400,6 @@ public class SceneManager : SingletonManager<SceneManager>
 			// Reads with TypeNameHandling.None while the writer uses All, so the $type entries in
 			// the file are not used to choose types when loading.
 			GameInformation = (GameInformation)jsonSerializer.Deserialize(reader, typeof(GameInformation));
-
-			reader.Close();
 		}
 		else
 		{
@@ -434,9 +432,7 @@ public class SceneManager : SingletonManager<SceneManager>
 	{
 		try
 		{
-			var gameObject = LoadGameObject(prefabName);
-
-			return gameObject.GetComponent<ComponentType>();
+			return LoadGameObject(prefabName).GetComponent<ComponentType>();
 		}
 		catch (Exception e)
 		{
@@ -451,9 +447,7 @@ public class SceneManager : SingletonManager<SceneManager>
 		{
 			// If the prefab is missing, Resources.Load returns null and Instantiate throws, which
 			// is logged here.
-			var gameObject = Instantiate(Resources.Load($"Prefabs/{prefabName}")) as GameObject;
-
-			return gameObject;
+			return Instantiate(Resources.Load($"Prefabs/{prefabName}")) as GameObject;
 		}
 		catch (Exception e)
 		{
@@ -467,9 +461,7 @@ public class SceneManager : SingletonManager<SceneManager>
 		try
 		{
 			// A missing asset returns null rather than throwing, so callers must expect null.
-			var material = Resources.Load<Material>($"Materials/{materialName}");
-
-			return material;
+			return Resources.Load<Material>($"Materials/{materialName}");
 		}
 		catch (Exception e)
 		{
@@ -482,9 +474,7 @@ public class SceneManager : SingletonManager<SceneManager>
 	{
 		try
 		{
-			var sprite = Resources.Load<Sprite>($"Sprites/{spriteName}");
-
-			return sprite;
+			return Resources.Load<Sprite>($"Sprites/{spriteName}");
 		}
 		catch (Exception e)
 		{
@@ -497,9 +487,7 @@ public class SceneManager : SingletonManager<SceneManager>
 	{
 		try
 		{
-			var clip = Resources.Load<AudioClip>($"Sounds/{clipName}");
-
-			return clip;
+			return Resources.Load<AudioClip>($"Sounds/{clipName}");
 		}
 		catch (Exception e)
 		{
