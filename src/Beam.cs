@@ -125,18 +125,18 @@ public sealed class Beam : SceneObject
   **/
   public static Beam CloneBeam(Beam beam)
   {
-    var newbeam = CreateBeam();
+    var newBeam = CreateBeam();
     // The depth is incremented so the cap of 100 can stop chains of splits.
-    newbeam.depth = beam.depth + 1;
-    newbeam.color = beam.color;
-    newbeam.intensity = beam.intensity;
-    newbeam.origin = beam.origin;
-    newbeam.target = beam.target;
-    newbeam.transform.up = beam.transform.up;
-    newbeam.transform.parent = beam.transform.parent;
-    newbeam.transform.position = beam.transform.position;
-    newbeam.InitializeObject();
+    newBeam.depth = beam.depth + 1;
+    newBeam.color = beam.color;
+    newBeam.intensity = beam.intensity;
+    newBeam.origin = beam.origin;
+    newBeam.target = beam.target;
+    newBeam.transform.up = beam.transform.up;
+    newBeam.transform.parent = beam.transform.parent;
+    newBeam.transform.position = beam.transform.position;
+    newBeam.InitializeObject();
 
-    return newbeam;
+    return newBeam;
   }
 }

@@ -34,9 +34,9 @@ public class DragInput : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)){
 			Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			List<Collider2D> inputs = Physics2D.OverlapPointAll(worldPosition).ToList();
-			List<Collider2D> _inputs = inputs.Where(x => inputColliders.Contains(x)).ToList();
+			List<Collider2D> grabbedHandles = inputs.Where(x => inputColliders.Contains(x)).ToList();
 
-			if (_inputs.Count > 0){
+			if (grabbedHandles.Count > 0){
 				_manipulating = true;
 			}
 		}
@@ -53,9 +53,9 @@ public class DragInput : MonoBehaviour {
 
 			Vector2 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-			Vector2 min2 = mousePosition + (Vector2) (-transform.up * 100);
-			Vector2 max2 = mousePosition + (Vector2) (transform.up * 100);
-			Debug.DrawLine(min2, max2, Color.yellow);
+			Vector2 mouseLineMin = mousePosition + (Vector2) (-transform.up * 100);
+			Vector2 mouseLineMax = mousePosition + (Vector2) (transform.up * 100);
+			Debug.DrawLine(mouseLineMin, mouseLineMax, Color.yellow);
 
 			Vector3 intersection;
 			// The track line through the start point is intersected with a line through the mouse

@@ -26,9 +26,9 @@ public class RotateInput : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			List<Collider2D> inputs = Physics2D.OverlapPointAll(worldPosition).ToList();
-			List<Collider2D> _inputs = inputs.Where(x => inputColliders.Contains(x)).ToList();
+			List<Collider2D> grabbedHandles = inputs.Where(x => inputColliders.Contains(x)).ToList();
 
-			if (_inputs.Count > 0) {
+			if (grabbedHandles.Count > 0) {
 				_manipulating = true;
 				// The starting angle is stored so the first drag frame adds only the change since
 				// the grab, with no jump.

@@ -29,9 +29,9 @@ public class TorchRotateInput : MonoBehaviour {
     {
       Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
       List<Collider2D> inputs = Physics2D.OverlapPointAll(worldPosition).ToList();
-      List<Collider2D> _inputs = inputs.Where(x => inputColliders.Contains(x)).ToList();
+      List<Collider2D> grabbedHandles = inputs.Where(x => inputColliders.Contains(x)).ToList();
 
-      if (_inputs.Count > 0)
+      if (grabbedHandles.Count > 0)
       {
         _manipulating = true;
         // The grab angle is stored but never used, because the rotation below is absolute.
