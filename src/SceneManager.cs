@@ -409,7 +409,7 @@ public class SceneManager : SingletonManager<SceneManager>
 
 	public static void SaveGameInformation()
 	{
-		var writer = File.CreateText(Application.persistentDataPath + "/Transmission.json");
+		using var writer = File.CreateText(Application.persistentDataPath + "/Transmission.json");
 
 		var jsonSerializer = JsonSerializer.Create(new JsonSerializerSettings
 		{
@@ -421,8 +421,6 @@ public class SceneManager : SingletonManager<SceneManager>
 		});
 
 		jsonSerializer.Serialize(writer, GameInformation);
-
-		writer.Close();
 	}
 
 	/// <summary>
